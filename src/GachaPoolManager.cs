@@ -81,9 +81,8 @@ public class GachaPoolManager : Singleton<GachaPoolManager>
                 GachaCharacter character = new GachaCharacter();
                 character.m_index = Int32.Parse(xe1.GetAttribute("Index"));
                 character.m_name = xe1.GetAttribute("Name");
-                // Uses the current culture, so a decimal such as "0.5" can fail to parse where the
-                // decimal separator is a comma.
-                character.m_gachaWeight = float.Parse(xe1.GetAttribute("GachaWeight"));
+                // Parsed invariantly, so "0.5" reads the same whatever the current culture.
+                character.m_gachaWeight = float.Parse(xe1.GetAttribute("GachaWeight"), System.Globalization.CultureInfo.InvariantCulture);
                 pool.m_GachaCharacters.Add(character);
             }
 

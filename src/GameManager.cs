@@ -331,12 +331,10 @@ public class GameManager : Singleton<GameManager>
         else if (waitForBackFnc && backFncs.Count > 0)
         {
             // 起动有最高优先级的功能
-            KeyValuePair<int, Action> max_key = new KeyValuePair<int, Action>();
+            KeyValuePair<int, Action> max_key = System.Linq.Enumerable.First(backFncs);
             foreach (KeyValuePair<int, Action> pair in backFncs)
             {
-                // Starts from the default key of 0, so a priority of 0 or below never runs. This
-                // holds even if it is the only action pending, because the default entry's null
-                // Value is then invoked.
+                // Starts from the first registered action, so any priority can win.
                 if (max_key.Key < pair.Key)
                 {
                     max_key = pair;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AudioManager : SingletonBehaviour<AudioManager>
+{
+    public void Init()
+    {
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// The game camera that GameController makes.
+/// </summary>
+public class GameCamera : MonoBehaviour
+{
+    public static GameCamera Instance;
+
+    public Camera Camera
+    {
+        get { return GetComponent<Camera>(); }
+    }
+
+    public CameraMover Mover
+    {
+        get { return m_mover; }
+    }
+
+    private CameraMover m_mover = new CameraMover();
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+}
+
+public class CameraMover
+{
+    /// <summary>
+    /// True in the lobby: while no level room is active.
+    /// </summary>
+    public bool IsAtRoomGallery()
+    {
+        RoomBase room = SingletonBehaviour<GameController>.Instance().GetActiveRoom();
+        return room == null || room is MainRoom;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The lobby.
+/// </summary>
+public class MainRoom : RoomBase
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ResourceManager : SingletonBehaviour<ResourceManager>
+{
+    public void Init()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TutorialManager : SingletonBehaviour<TutorialManager>
+{
+    public void Init()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public enum UIGachaType
+{
+    GoldGacha,
+    CardGacha,
+}

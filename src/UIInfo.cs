@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// The info bar above the game.
+/// </summary>
+public class UIInfo : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject m_ktNew;
+
+    /// <summary>
+    /// Shows the badge for KTPlay news.
+    /// </summary>
+    public bool IsKtHasNew
+    {
+        get { return m_ktNew.activeSelf; }
+        set { m_ktNew.SetActive(value); }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// The lobby's main UI.
+/// </summary>
+public class UIMain : MonoBehaviour
+{
+    /// <summary>
+    /// The lobby's exit button.
+    /// </summary>
+    public void ClickBtnRoomGalleryExit()
+    {
+        Yodo1SDK.Exit();
+    }
+}
