@@ -76,8 +76,7 @@ public class AttachVacuum : MonoBehaviour
                         repelGhost.StartActive();
                     }
 
-                    // repelGhost is read here even when the check above found it null.
-                    if (repelGhost.m_startActive)
+                    if (repelGhost != null && repelGhost.m_startActive)
                     {
                         Attach(character.transform,false);
                     }

@@ -13,6 +13,7 @@ public class GameController : SingletonBehaviour<GameController>
         goCamera.tag = "MainCamera";
         goCamera.AddComponent<Camera>();
         goCamera.AddComponent<GameCamera>();
+        goCamera.AddComponent<CameraFollow>();
     }
 
     /// <summary>

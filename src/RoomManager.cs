@@ -9,6 +9,7 @@ public class RoomManager : Singleton<RoomManager>
     private const string KEY_UNLOCKED = "UnlockedRooms";
 
     private List<int> m_unlocked = new List<int>();
+    private Dictionary<int, RoomInfo> m_infos = new Dictionary<int, RoomInfo>();
 
     private RoomManager() { }
 
@@ -29,4 +30,26 @@ public class RoomManager : Singleton<RoomManager>
             m_unlocked.Add(id);
         }
     }
+
+    /// <summary>
+    /// The room's info, made on first asking.
+    /// </summary>
+    public RoomInfo GetRoomInfo(int id)
+    {
+        RoomInfo info;
+        if (!m_infos.TryGetValue(id, out info))
+        {
+            info = new RoomInfo();
+            m_infos[id] = info;
+        }
+        return info;
+    }
+}
+
+/// <summary>
+/// What the game knows of a room in this run.
+/// </summary>
+public class RoomInfo
+{
+    public bool IsPassed;
 }

@@ -7,6 +7,8 @@ public class UIInfo : MonoBehaviour
 {
     [SerializeField]
     private GameObject m_ktNew;
+    [SerializeField]
+    private GameObject m_letterBox;
 
     /// <summary>
     /// Shows the badge for KTPlay news.
@@ -15,5 +17,10 @@ public class UIInfo : MonoBehaviour
     {
         get { return m_ktNew.activeSelf; }
         set { m_ktNew.SetActive(value); }
+    }
+
+    public void ShowLetterBox()
+    {
+        m_letterBox.SetActive(true);
     }
 }

@@ -531,7 +531,7 @@ public class ZiplineTourRoom : RoomBase
 	{
         var zipline = m_character.GetComponentInParent<Zipline>();
         // Needs at least two lines, since the indexing below uses Count - 2 and index 1.
-        if (!zipline || ziplines.Count == 0)
+        if (!zipline || ziplines.Count < 2)
 		{
 			return;	
 		}

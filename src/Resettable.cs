@@ -1,0 +1,7 @@
+/// <summary>
+/// Something a room puts back as it was.
+/// </summary>
+public interface Resettable
+{
+    void Reset();
+}
