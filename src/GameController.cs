@@ -29,6 +29,14 @@ public class GameController : SingletonBehaviour<GameController>
         }
     }
 
+    /// <summary>
+    /// The frame rate goes back to the player's choice: 30 fps when saving battery, else 60.
+    /// </summary>
+    public static void LeaveBatterySaving()
+    {
+        Main.SetApplicationTargetFrameRate(Main.IsBatterySaving ? 30 : 60);
+    }
+
     public CharacterBase GetCharacter()
     {
         GameObject player = GameObject.FindWithTag("Player");

@@ -3,4 +3,6 @@
 /// </summary>
 public class MainRoom : RoomBase
 {
+    public CharacterInfoPanel m_charInfoPanel;
+    public CharactersScroll m_charsScroll;
 }

@@ -16,4 +16,24 @@ public class UIInfo : MonoBehaviour
         get { return m_ktNew.activeSelf; }
         set { m_ktNew.SetActive(value); }
     }
+
+    [SerializeField]
+    private UnityEngine.UI.Text m_textGold;
+
+    /// <summary>
+    /// Adds the gold to the player's and shows the new amount.
+    /// </summary>
+    public void ShowAddGoldEffect(int gold)
+    {
+        Singleton<UserData>.Instance().Gold += gold;
+        m_textGold.text = Singleton<UserData>.Instance().Gold.ToString();
+    }
+
+    [SerializeField]
+    private UIInfoGoogle m_infoGoogle;
+
+    public UIInfoGoogle GetInfoGoogle()
+    {
+        return m_infoGoogle;
+    }
 }

@@ -12,4 +12,15 @@ public class UIMain : MonoBehaviour
     {
         Yodo1SDK.Exit();
     }
+
+    [SerializeField]
+    private GameObject m_debug;
+
+    /// <summary>
+    /// Opens the debug panel.
+    /// </summary>
+    public void ClickBtnDebug()
+    {
+        m_debug.SetActive(true);
+    }
 }

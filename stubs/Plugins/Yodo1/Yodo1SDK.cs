@@ -84,11 +84,16 @@ public class Yodo1SDK : SingletonBehaviour<Yodo1SDK>
     }
 
     /// <summary>
+    /// Only a test's own call signs someone in: there is no sign-in service here.
+    /// </summary>
+    public static bool TestSignedIn = false;
+
+    /// <summary>
     /// There is no sign-in service here: nobody is signed in and a login fails.
     /// </summary>
     public static bool IsLogin()
     {
-        return false;
+        return TestSignedIn;
     }
 
     public static void Login(MonoBehaviour behaviour, Action<bool> callback)
@@ -98,6 +103,7 @@ public class Yodo1SDK : SingletonBehaviour<Yodo1SDK>
 
     public static void Logout(MonoBehaviour behaviour, Action<bool> callback)
     {
+        TestSignedIn = false;
         callback(true);
     }
 

@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Small shared helpers.
+/// </summary>
+public static class Helper
+{
+    /// <summary>
+    /// The background music plays on the Global object's AudioSource.
+    /// </summary>
+    public static AudioClip GetBGMClipCurrent()
+    {
+        return Singleton<GameManager>.Instance().GetGlobal().GetComponent<AudioSource>().clip;
+    }
+
+    public static AudioSource PlayBGM(AudioClip clip)
+    {
+        AudioSource source = Singleton<GameManager>.Instance().GetGlobal().GetComponent<AudioSource>();
+        source.clip = clip;
+        source.Play();
+        return source;
+    }
+
+    /// <summary>
+    /// A unique order number of the given length, in hex digits.
+    /// </summary>
+    public static string CreateOrderNumber(int length)
+    {
+        string number = string.Empty;
+        while (number.Length < length)
+        {
+            number += Guid.NewGuid().ToString("N");
+        }
+        return number.Substring(0, length);
+    }
+}
