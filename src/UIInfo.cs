@@ -9,6 +9,10 @@ public class UIInfo : MonoBehaviour
     private GameObject m_ktNew;
     [SerializeField]
     private GameObject m_letterBox;
+    [SerializeField]
+    private UnityEngine.UI.Text m_textGold;
+    [SerializeField]
+    private UIInfoGoogle m_infoGoogle;
 
     /// <summary>
     /// Shows the badge for KTPlay news.
@@ -22,5 +26,19 @@ public class UIInfo : MonoBehaviour
     public void ShowLetterBox()
     {
         m_letterBox.SetActive(true);
+    }
+
+    /// <summary>
+    /// Adds the gold to the player's and shows the new amount.
+    /// </summary>
+    public void ShowAddGoldEffect(int gold)
+    {
+        Singleton<UserData>.Instance().Gold += gold;
+        m_textGold.text = Singleton<UserData>.Instance().Gold.ToString();
+    }
+
+    public UIInfoGoogle GetInfoGoogle()
+    {
+        return m_infoGoogle;
     }
 }
