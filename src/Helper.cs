@@ -24,15 +24,20 @@ public static class Helper
     /// </summary>
     public static AudioClip GetBGMClipCurrent()
     {
-        return Singleton<GameManager>.Instance().GetGlobal().GetComponent<AudioSource>().clip;
+        return BGMSource().clip;
     }
 
     public static AudioSource PlayBGM(AudioClip clip)
     {
-        AudioSource source = Singleton<GameManager>.Instance().GetGlobal().GetComponent<AudioSource>();
+        AudioSource source = BGMSource();
         source.clip = clip;
         source.Play();
         return source;
+    }
+
+    private static AudioSource BGMSource()
+    {
+        return Singleton<GameManager>.Instance().GetGlobal().GetComponent<AudioSource>();
     }
 
     /// <summary>
