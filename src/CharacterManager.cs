@@ -36,10 +36,12 @@ public class CharacterManager : Singleton<CharacterManager>
         {
             m_unlocked.Add(id);
         }
+        Save();
     }
 
     public void SetSelectedCharacter(int id)
     {
         m_selected = id;
+        Save();
     }
 }

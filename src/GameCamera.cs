@@ -28,11 +28,10 @@ public class GameCamera : MonoBehaviour
 public class CameraMover
 {
     /// <summary>
-    /// True in the lobby: while no level room is active.
+    /// True while the lobby is the active room.
     /// </summary>
     public bool IsAtRoomGallery()
     {
-        RoomBase room = SingletonBehaviour<GameController>.Instance().GetActiveRoom();
-        return room == null || room is MainRoom;
+        return SingletonBehaviour<GameController>.Instance().GetActiveRoom() is MainRoom;
     }
 }

@@ -2,8 +2,12 @@ using UnityEngine;
 
 public class RoomLoader : SingletonBehaviour<RoomLoader>
 {
+    /// <summary>
+    /// Loads the lobby under the loader.
+    /// </summary>
     public void Init()
     {
+        Instantiate(Resources.Load<GameObject>("Rooms/MainRoom")).transform.SetParent(transform);
     }
 
     /// <summary>

@@ -29,6 +29,7 @@ public class RoomManager : Singleton<RoomManager>
         {
             m_unlocked.Add(id);
         }
+        Save();
     }
 
     /// <summary>

@@ -7,8 +7,15 @@ public class SingletonBehaviour<T> : MonoBehaviour where T : SingletonBehaviour<
 {
     private static T m_instance;
 
+    /// <summary>
+    /// Takes the instance already in the scene, if any, before it makes one.
+    /// </summary>
     public static T CreateInstance()
     {
+        if (m_instance == null)
+        {
+            m_instance = FindObjectOfType<T>();
+        }
         if (m_instance == null)
         {
             m_instance = new GameObject(typeof(T).Name).AddComponent<T>();

@@ -29,11 +29,12 @@ public class UIInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the gold to the player's and shows the new amount.
+    /// Adds the gold to the player's, keeps it in PlayerPrefs and shows the new amount.
     /// </summary>
     public void ShowAddGoldEffect(int gold)
     {
         Singleton<UserData>.Instance().Gold += gold;
+        Singleton<UserData>.Instance().Save();
         m_textGold.text = Singleton<UserData>.Instance().Gold.ToString();
     }
 

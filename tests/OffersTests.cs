@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,32 +8,23 @@ public class OffersTests : SceneTest
 {
 	readonly ScrollRect m_scroll;
 
-	// A lobby whose tubes hold 101, 106 and 117, then the started game.
+	// The started game, with the lobby that RoomLoader loads: its tubes hold 106, 117 and 151.
 	public OffersTests()
 	{
-		GameObject go = new GameObject("MainRoom");
-		MainRoom room = go.AddComponent<MainRoom>();
-		room.m_charInfoPanel = go.AddComponent<CharacterInfoPanel>();
-		room.m_charsScroll = go.AddComponent<CharactersScroll>();
-		Set(room.m_charsScroll, "m_scrollRect", m_scroll = go.AddComponent<ScrollRect>());
-		Set(room.m_charsScroll, "m_tubeIds", new[] { 101, 106, 117 });
 		PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
 		StartGame();
+		m_scroll = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetComponent<ScrollRect>();
 	}
 
-	// Built as the editor would: a child per field.
-	static UIPopup_NewPacks Open()
+	// Through the lobby's button.
+	static T Open<T>(string button)
 	{
-		GameObject go = Inactive("Pack");
-		UIPopup_NewPacks p = go.AddComponent<UIPopup_NewPacks>();
-		foreach (FieldInfo f in typeof(UIPopup_NewPacks).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-		{
-			GameObject child = Child<Image>(go.transform, f.Name).gameObject;
-			f.SetValue(p, f.FieldType == typeof(GameObject) ? child : child.AddComponent(f.FieldType));
-		}
-		go.SetActive(true);
-		return p;
+		UIMain main = SingletonBehaviour<UIManager>.Instance().MainUI();
+		main.SendMessage(button);
+		return main.GetComponentInChildren<T>();
 	}
+
+	static UIPopup_NewPacks Open() => Open<UIPopup_NewPacks>("ClickBtnNewPacks");
 
 	static List<int> Unlocked() => Get<List<int>>(Singleton<CharacterManager>.Instance(), "m_unlocked");
 
@@ -50,6 +40,7 @@ public class OffersTests : SceneTest
 		EngineHost.RunFrame(0.02f);
 		Assert.Equal("25:03:00", p.txtCountDown.GetComponent<Text>().text);
 		PlayerPrefsX.SetBool("ROD_NEWPACK_1", true);
+		p.OnClickButtonCancel();
 		p = Open();
 		Assert.False(p.btnPurchase.activeSelf);
 		Assert.Equal(TextHelper.Text("TXT_STARTER_PACK_PUCHASE_OK"), p.txtTip1.text);
@@ -84,11 +75,16 @@ public class OffersTests : SceneTest
 		EngineHost.RunFrame(0.02f);
 		Assert.Equal(new[] { 117, 106 }, Unlocked());
 		Assert.Equal(117, Get<int>(Singleton<CharacterManager>.Instance(), "m_selected"));
-		Assert.Equal(1f, m_scroll.horizontalNormalizedPosition);
+		Assert.Equal(0.5f, m_scroll.horizontalNormalizedPosition);
 		Assert.Equal("13500", Get<Text>(SingletonBehaviour<UIManager>.Instance().InfoUI(), "m_textGold").text);
-		Assert.True(PlayerPrefsX.GetBool("ROD_VIP") && PlayerPrefsX.GetBool("ROD_NEWPACK_1"));
 		Assert.Contains("charge success", Log.ToString());
 		Assert.False(p.gameObject.activeSelf);
+		// Killed now, the next start reads all of it back.
+		EngineHost.DataPath = EngineHost.DataPath;
+		Assert.True(PlayerPrefsX.GetBool("ROD_VIP") && PlayerPrefsX.GetBool("ROD_NEWPACK_1"));
+		Assert.Equal("117,106", PlayerPrefs.GetString("UnlockedCharacters"));
+		Assert.Equal(117, PlayerPrefs.GetInt("SelectedCharacter"));
+		Assert.Equal(13500, PlayerPrefs.GetInt("Gold"));
 	}
 
 	[Fact]
@@ -123,10 +119,8 @@ public class OffersTests : SceneTest
 	[Fact]
 	public void HalloweenShowsThePriceBuysThroughTheLobbyAndCancels()
 	{
-		GameObject go = Inactive("PopupHalloween");
-		PopupHalloween h = go.AddComponent<PopupHalloween>();
-		h.popBuyPrice = Child<Text>(go.transform, "Price");
-		go.SetActive(true);
+		PopupHalloween h = Open<PopupHalloween>("ClickBtnHalloween");
+		GameObject go = h.gameObject;
 		Assert.Equal("$2.99", h.popBuyPrice.text);
 		h.BtnBuy();
 		EngineHost.RunFrame(0.02f);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,21 +12,12 @@ public class OptionsTests : SceneTest
 
 	static AudioSource Music => Singleton<GameManager>.Instance().GetGlobal().GetComponent<AudioSource>();
 
-	// Built as the editor would: a child per serialized field.
+	// Through the lobby's button; the newest panel is the last UI.
 	static Options Open()
 	{
-		GameObject go = Inactive("Options");
-		Options o = go.AddComponent<Options>();
-		foreach (FieldInfo f in typeof(Options).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-		{
-			if (f.IsDefined(typeof(SerializeField)) || f.Name == "Btn_Debug")
-			{
-				GameObject child = Child<Image>(go.transform, f.Name).gameObject;
-				f.SetValue(o, f.FieldType == typeof(GameObject) ? child : child.AddComponent(f.FieldType));
-			}
-		}
-		go.SetActive(true);
-		return o;
+		SingletonBehaviour<UIManager>.Instance().MainUI().SendMessage("ClickBtnOptions");
+		Transform ui = SingletonBehaviour<UIManager>.Instance().transform;
+		return ui.GetChild(ui.childCount - 1).GetComponent<Options>();
 	}
 
 	static bool Grey(Options o, string button) => Get<Button>(o, button).image.color == Color.grey;
@@ -110,7 +100,7 @@ public class OptionsTests : SceneTest
 		o.RestoreCharacter();
 		Assert.True(Says(o, "LOADING"));
 		EngineHost.Run(5.1f);
-		Singleton<GameManager>.Instance().SaveAll();
+		EngineHost.DataPath = EngineHost.DataPath;
 		Assert.Equal("12", PlayerPrefs.GetString("UnlockedCharacters"));
 		Assert.Equal("3", PlayerPrefs.GetString("UnlockedRooms"));
 		Assert.True(Says(o, "SUCCESS"));

@@ -38,7 +38,7 @@ public class StartupTests : SceneTest
         Assert.NotNull(global.GetComponent<MissionManager>());
         Assert.NotNull(global.GetComponent<AudioSource>());
         Assert.NotNull(Game.GetConfigsCenter());
-        Assert.NotNull(GameObject.Find("DifficultyCurve(Clone)"));
+        Assert.Same(SingletonBehaviour<RoomLoader>.Instance().transform, SingletonBehaviour<DifficultyCurve>.Instance().transform.parent);
         Assert.Same(SingletonBehaviour<RoomLoader>.Instance().transform, SingletonBehaviour<RoomOrderLogic>.Instance().transform.parent);
         Assert.NotNull(Camera.main.GetComponent<GameCamera>());
         Assert.NotNull(Singleton<GachaPoolManager>.Instance().GetGachaPool(UIGachaType.GoldGacha));
@@ -51,6 +51,7 @@ public class StartupTests : SceneTest
         Assert.Null(UI("Privacy"));
         Assert.NotNull(UI("UIMain"));
         Assert.NotNull(UI("UIInfo"));
+        Assert.Same(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom(), SingletonBehaviour<GameController>.Instance().GetActiveRoom());
 
         EngineHost.ClearScene();
         Application.platform = RuntimePlatform.Android;
@@ -106,6 +107,16 @@ public class StartupTests : SceneTest
         Assert.True(EngineHost.HasQuit);
         EngineHost.DataPath = EngineHost.DataPath;
         Assert.Equal(40, PlayerPrefs.GetInt("Gold"));
+    }
+
+    [Fact]
+    public void BackKeyOnThePrivacyPopupExitsWithoutAnError()
+    {
+        StartGame();
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Run(0.1f);
+        Assert.True(EngineHost.HasQuit);
+        Assert.DoesNotContain("Error", Log.ToString());
     }
 
     [Fact]

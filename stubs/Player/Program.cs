@@ -58,25 +58,31 @@ static void RunOneSecond()
     }
 }
 
-// The active root objects, each with its active children.
+// The active root objects, each with its active children nested in brackets and a Text's text in quotes.
 static void PrintScreen()
 {
     List<string> shown = new List<string>();
     foreach (GameObject root in EngineHost.RootObjects())
     {
-        if (!root.activeSelf)
+        if (root.activeSelf)
         {
-            continue;
+            shown.Add(Describe(root));
         }
-        List<string> children = new List<string>();
-        for (int i = 0; i < root.transform.childCount; i++)
-        {
-            if (root.transform.GetChild(i).gameObject.activeSelf)
-            {
-                children.Add(root.transform.GetChild(i).name);
-            }
-        }
-        shown.Add(children.Count > 0 ? root.name + " [" + string.Join(", ", children) + "]" : root.name);
     }
     Console.WriteLine("Screen: " + string.Join(" | ", shown));
+}
+
+static string Describe(GameObject go)
+{
+    List<string> children = new List<string>();
+    for (int i = 0; i < go.transform.childCount; i++)
+    {
+        if (go.transform.GetChild(i).gameObject.activeSelf)
+        {
+            children.Add(Describe(go.transform.GetChild(i).gameObject));
+        }
+    }
+    UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
+    string name = text != null ? go.name + " \"" + text.text + "\"" : go.name;
+    return children.Count > 0 ? name + " [" + string.Join(", ", children) + "]" : name;
 }
