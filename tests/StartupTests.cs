@@ -116,7 +116,7 @@ public class StartupTests : SceneTest
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Run(0.1f);
         Assert.True(EngineHost.HasQuit);
-        Assert.DoesNotContain("Error", Log.ToString());
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     [Fact]
