@@ -227,8 +227,8 @@ public class Options : MonoBehaviour
     }
 
 	/// <summary>
-	/// The current BGM is captured before the comic loads and played again at volume 1 when the
-	/// comic completes.
+	/// The current BGM is captured before the comic loads and played again when the comic completes,
+	/// at volume 1 unless the music is muted.
 	/// </summary>
 	public void ShowIntro()
 	{
@@ -244,7 +244,7 @@ public class Options : MonoBehaviour
 				{
                     SingletonBehaviour<UIManager>.Instance().DestroyUI(comic, true);
                     AudioSource audio = Helper.PlayBGM(bgm);
-                    audio.volume = 1;
+                    audio.volume = IsMuteMusic ? 0 : 1;
 				};
 			}
 		}

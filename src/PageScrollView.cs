@@ -38,6 +38,7 @@ public class PageScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         rect = gameObject.GetComponent<ScrollRect>();
         pageIndex = 0;
         rect.horizontalNormalizedPosition = page[pageIndex];
+        targethorizontal = page[pageIndex];
         SetThePageNum(pageIndex);
         // Page 1 is logged here because ShowThePageTip is not called on enable.
         StatisticsAnalytics.CustomEvent("Notice_Activity_Scroll_Item1");

@@ -8,7 +8,7 @@ public class ProgressBar : MonoBehaviour
     private float m_max = 1;
     private float m_value;
 
-    private void Enable()
+    private void OnEnable()
     {
         m_fillArea.SetActive(false);
     }
@@ -64,7 +64,7 @@ public class ProgressBar : MonoBehaviour
 
             if (m_fillArea)
             {
-                if (m_fillArea.activeSelf != (value > 0 && value < m_max))
+                if (m_fillArea.activeSelf != (value > 0 && value <= m_max))
                 {
                     m_fillArea.SetActive(value > 0 && value <= m_max);
                 }

@@ -73,6 +73,8 @@ public class EngineOnlyTests : SceneTest
         Assert.Equal(1f, bar.maxValue);
         bar.maxValue = -3;
         Assert.Equal(1f, bar.maxValue);
+        bar.value = 1;
+        Assert.True(fillArea.activeSelf);
     }
 
     [Fact]
@@ -124,6 +126,11 @@ public class EngineOnlyTests : SceneTest
         Assert.DoesNotContain("Notice_Activity_Scroll_Item3", Log.ToString());
         EngineHost.Run(2f);
         Assert.InRange(rect.horizontalNormalizedPosition, 0.32f, 0.34f);
+
+        go.SetActive(false);
+        go.SetActive(true);
+        EngineHost.Run(2f);
+        Assert.Equal(0f, rect.horizontalNormalizedPosition);
     }
 
     [Fact]
