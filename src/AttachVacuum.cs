@@ -28,7 +28,7 @@ public class AttachVacuum : MonoBehaviour
 
 		if (m_prefab != null) 
 		{
-			m_vacuum = ((GameObject)GameObject.Instantiate (m_prefab)).GetComponent<Vacuum> ();
+			m_vacuum = GameObject.Instantiate (m_prefab).GetComponent<Vacuum> ();
 		}
 
 		if (m_vacuum != null) 

@@ -164,12 +164,12 @@ public class GameManager : Singleton<GameManager>
 
     private void Create()
     {
-        m_goConfigsCenter = Instantiate(Resources.Load<GameObject>("Globals/Configs")) as GameObject;
+        m_goConfigsCenter = Instantiate(Resources.Load<GameObject>("Globals/Configs"));
         // Global is created only once, so calling Create again does not duplicate it, but Configs
         // and DifficultyCurve are instantiated again each time.
         if (m_goGlobal == null)
         {
-            m_goGlobal = Instantiate(Resources.Load<GameObject>("Globals/Global")) as GameObject;
+            m_goGlobal = Instantiate(Resources.Load<GameObject>("Globals/Global"));
             m_goGlobal.name = "Global";
         }
 

@@ -16,7 +16,7 @@ public class HazardCreater : MonoBehaviour
         Transform[] children = new Transform[m_hazards.Length];
         for (int i = 0; i < m_hazards.Length; i++)
         {
-            children[i] = ((GameObject)Instantiate(m_hazards[i])).transform;
+            children[i] = Instantiate(m_hazards[i]).transform;
             children[i].SetParent(transform, false);
         }
         return children;

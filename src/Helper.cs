@@ -16,7 +16,7 @@ public static class Helper
     /// </summary>
     public static GameObject LoadVFX(GameObject prefab, Vector3 position, bool autoDestroy)
     {
-        return (GameObject)UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
+        return UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
     }
 
     /// <summary>

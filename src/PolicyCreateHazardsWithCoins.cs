@@ -27,7 +27,7 @@ public class PolicyCreateHazardsWithCoins : MonoBehaviour
         Vector3 position = creater.transform.position + new Vector3(sign * distance / 2f, 0f, 0f);
         if (m_coinPrefab != null && sign * (m_endX - position.x) > 0f)
         {
-            GameObject coin = (GameObject)Instantiate(m_coinPrefab, position, Quaternion.identity);
+            GameObject coin = Instantiate(m_coinPrefab, position, Quaternion.identity);
             coin.transform.SetParent(creater.transform);
         }
         return distance;

@@ -125,7 +125,7 @@ public class RoomBase : MonoBehaviour
         Vector3 position = m_colliderActionZoneIn.position;
         for (; position.x < m_colliderActionZoneEnd.position.x; position.x += COIN_SPACING)
         {
-            GameObject coin = (GameObject)Instantiate(m_coinPrefab, position, Quaternion.identity);
+            GameObject coin = Instantiate(m_coinPrefab, position, Quaternion.identity);
             coin.transform.SetParent(transform);
             RecycleBin(coin);
         }

@@ -100,7 +100,7 @@ public class ZiplineTourRoom : RoomBase
         var actionZoneEndX = m_colliderActionZoneEnd.position.x - 10f;
         while (posSpawnEnemies.x < actionZoneEndX)
         {
-            GameObject aHazardCreater = (GameObject)Instantiate (m_difficulty.HazardCreater);
+            GameObject aHazardCreater = Instantiate (m_difficulty.HazardCreater);
             m_hazardGameObjects.Add (aHazardCreater);
             aHazardCreater.SetActive (true);
             aHazardCreater.transform.SetParent (transform);
@@ -668,7 +668,7 @@ public class ZiplineTourRoom : RoomBase
 	/// </summary>
 	public static void SetStateOnZiplineDeath(CharacterBase target)
 	{
-		var duplicatedTarget = (GameObject)GameObject.Instantiate (target.gameObject, target.transform.position, Quaternion.identity);
+		var duplicatedTarget = GameObject.Instantiate (target.gameObject, target.transform.position, Quaternion.identity);
 		if (duplicatedTarget) 
 		{
 			duplicatedTarget.name += "Zipline";

@@ -25,6 +25,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Clone(original, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position);
         public static void Destroy(Object obj) => EngineHost.destroyQueue.Add(obj);
         public static T FindObjectOfType<T>() where T : Object => EngineHost.All().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
