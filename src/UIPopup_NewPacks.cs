@@ -61,7 +61,7 @@ public class UIPopup_NewPacks : UIPopupConfirmBase
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            Singleton<GameManager>.Instance().BackFunction(100, delegate ()
+            Singleton<GameManager>.Instance().BackFunction(GameManager.BACKFNC_PRIORITY_CONFIRM, delegate ()
             {
                 this.OnClickButtonCancel();
             });
