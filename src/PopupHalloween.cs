@@ -30,11 +30,9 @@ public class PopupHalloween : MonoBehaviour {
 
     public string GetCharacterPrice() {
 
-        string productdId = string.Empty;
-        ProductData.Product product = new ProductData.Product(productdId);
         // Character shop products are looked up by "character" plus the id, e.g. "character151".
-        productdId = "character" + buyCharId;
-        product = ProductData.FindProductCharacter(productdId);
+        string productdId = "character" + buyCharId;
+        ProductData.Product product = ProductData.FindProductCharacter(productdId);
 
         return product.formattedPrice;
     }

@@ -389,8 +389,6 @@ public class ZiplineTourRoom : RoomBase
 	{
 		base.OnExitActionZone ();
 
-        var room = Helper.GetGameController().GetActiveRoom();
-
 		m_isStarted = false;
 		if (m_character.GetState() != CharacterBase.eCharacterState.STATE_DYING)
 		{
@@ -512,7 +510,6 @@ public class ZiplineTourRoom : RoomBase
 				var cloudSmoke = Helper.LoadVFX (prefabCloud, newPos, false);
 				cloudSmoke.transform.SetParent (transform);
 				m_isTransition = false;
-				var z = ziplines [0];
 				m_character.transform.position = new Vector3
 				(
 					m_character.transform.position.x,
